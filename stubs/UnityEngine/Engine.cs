@@ -54,11 +54,12 @@ namespace UnityEngine
 
         /// <summary>
         /// The current scene's objects go, with their coroutines; the builder of that index makes
-        /// the new one, which is then woken and started.
+        /// the new one, which is then woken and started. A load after Application.Quit runs again.
         /// </summary>
         public static void Load(int buildIndex)
         {
             pendingScene = -1;
+            quit = false;
             coroutines.Clear();
             roots.Clear();
             building = true;
