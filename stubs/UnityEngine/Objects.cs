@@ -214,11 +214,6 @@ namespace UnityEngine
             float z = (localRotation.eulerAngles.z + angle) % 360f;
             localRotation = new Quaternion(z < 0 ? z + 360f : z);
         }
-
-        internal override Component Clone()
-        {
-            throw new InvalidOperationException("GameObject.Copy makes the transform");
-        }
     }
 
     public class MonoBehaviour : Component
