@@ -77,20 +77,22 @@ public class Level1Behaviour: MonoBehaviour
             {
                 Quaternion qDoor1 = door1.transform.localRotation;
 
-                // Doors open only from the closed pose (z == 0), so a second press while held
+                // Doors open only from the closed pose (z rounds to 0), so a second press while held
                 // cannot rotate them past open; open is door1 at 270 and door2 at 90 degrees about
                 // their hinge points.
-                if (Input.GetButtonDown("Fire1") && qDoor1.eulerAngles.z == 0)
+                if (Input.GetButtonDown("Fire1") && Mathf.RoundToInt(qDoor1.eulerAngles.z) % 360 == 0)
                 {
                     door1.transform.RotateAround(door1RotationPoint, Vector3.forward, 270);
                     door2.transform.RotateAround(door2RotationPoint, Vector3.forward, 90);
                 }
-                else if (Input.GetButtonUp("Fire1"))
+                if (Input.GetButtonUp("Fire1"))
                 {
+                    qDoor1 = door1.transform.localRotation;
+
                     // Closing is guarded by the angle so a button release that started before the
                     // game began, or after a pause already closed the doors, does not rotate them
                     // the wrong way.
-                    if (qDoor1.eulerAngles.z != 0)
+                    if (Mathf.RoundToInt(qDoor1.eulerAngles.z) % 360 != 0)
                     {
                         door1.transform.RotateAround(door1RotationPoint, Vector3.forward, -270);
                         door2.transform.RotateAround(door2RotationPoint, Vector3.forward, -90);
@@ -270,7 +272,7 @@ public class Level1Behaviour: MonoBehaviour
 
         Quaternion qDoor1 = door1.transform.localRotation;
 
-        if (qDoor1.eulerAngles.z != 0)
+        if (Mathf.RoundToInt(qDoor1.eulerAngles.z) % 360 != 0)
         {
             door1.transform.RotateAround(door1RotationPoint, Vector3.forward, -270);
             door2.transform.RotateAround(door2RotationPoint, Vector3.forward, -90);
@@ -595,7 +597,7 @@ public class Level1Behaviour: MonoBehaviour
 
                 // The doors are closed on pause so spheres do not keep dropping while paused.
                 Quaternion qDoor1 = door1.transform.localRotation;
-                if (qDoor1.eulerAngles.z != 0)
+                if (Mathf.RoundToInt(qDoor1.eulerAngles.z) % 360 != 0)
                 {
                     door1.transform.RotateAround(door1RotationPoint, Vector3.forward, -270);
                     door2.transform.RotateAround(door2RotationPoint, Vector3.forward, -90);

@@ -61,6 +61,21 @@ public abstract class GameTest {
 		return Find ("/Platforms/Door1").transform.localRotation.eulerAngles.z;
 	}
 
+	/// <summary>
+	/// A touch opens the doors and its release closes them, also where the closed angle keeps a
+	/// float residue.
+	/// </summary>
+	protected static void OpenAndCloseDoors(){
+		foreach (float closed in new[] { 0f, 359.9999f }) {
+			Find ("/Platforms/Door1").transform.localRotation = Quaternion.Euler (0f, 0f, closed);
+			Do ("press");
+			Assert.Equal ((closed + 270f) % 360f, DoorAngle (), 3);
+			Do ("release");
+			Assert.Equal (closed, DoorAngle (), 3);
+		}
+		Find ("/Platforms/Door1").transform.localRotation = Quaternion.identity;
+	}
+
 	protected static float Speed(string pool){
 		return Find (pool).GetComponent<Animator> ().speed;
 	}

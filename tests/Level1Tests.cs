@@ -56,10 +56,7 @@ public class Level1Tests : GameTest {
 		Assert.False (Active ("/Pool2"));
 		Assert.Equal (1.05, Speed ("/Pool1"), 4);
 
-		Do ("press");
-		Assert.Equal (270f, DoorAngle ());
-		Do ("release");
-		Assert.Equal (0f, DoorAngle ());
+		OpenAndCloseDoors ();
 
 		Do ("enter sphere1 Pool1");
 		Assert.Equal ("1", Text ("/Canvas/Score"));

@@ -23,10 +23,7 @@ public class Level2Tests : GameTest {
 		Assert.True (Active ("/Pool1"));
 		Assert.Equal (1.15, Speed ("/Pool1"), 4);
 		Assert.Equal (1, Find ("/Pool1").GetComponent<Pool2Behaviour> ().Bonus);
-		Do ("press");
-		Assert.Equal (270f, DoorAngle ());
-		Do ("release");
-		Assert.Equal (0f, DoorAngle ());
+		OpenAndCloseDoors ();
 
 		// A ball that was in a cup comes back; any other is lost.
 		Vector3 start = Find ("/Spheres/sphere5").transform.localPosition;

@@ -132,6 +132,11 @@ namespace UnityEngine
             eulerAngles = new Vector3(0f, 0f, z);
         }
 
+        public static Quaternion Euler(float x, float y, float z)
+        {
+            return new Quaternion(z);
+        }
+
         public Vector3 eulerAngles { get; private set; }
     }
 
@@ -165,6 +170,11 @@ namespace UnityEngine
         public static float Ceil(float f)
         {
             return (float)Math.Ceiling(f);
+        }
+
+        public static int RoundToInt(float f)
+        {
+            return (int)Math.Round(f);
         }
     }
 
