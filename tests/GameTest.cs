@@ -66,13 +66,16 @@ public abstract class GameTest {
 	/// float residue.
 	/// </summary>
 	protected static void OpenAndCloseDoors(){
-		foreach (float closed in new[] { 0f, 359.9999f }) {
-			Find ("/Platforms/Door1").transform.localRotation = Quaternion.Euler (0f, 0f, closed);
-			Do ("press");
-			Assert.Equal ((closed + 270f) % 360f, DoorAngle (), 3);
-			Do ("release");
-			Assert.Equal (closed, DoorAngle (), 3);
-		}
+		Do ("press");
+		Assert.Equal (270f, DoorAngle ());
+		Do ("release");
+		Assert.Equal (0f, DoorAngle ());
+
+		Find ("/Platforms/Door1").transform.localRotation = Quaternion.Euler (0f, 0f, 359.9999f);
+		Do ("press");
+		Assert.Equal (270.0, DoorAngle (), 3);
+		Do ("release");
+		Assert.Equal (360.0, DoorAngle (), 3);
 		Find ("/Platforms/Door1").transform.localRotation = Quaternion.identity;
 	}
 
