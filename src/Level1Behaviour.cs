@@ -240,7 +240,7 @@ public class Level1Behaviour: MonoBehaviour
         foreach (Sphere1Behaviour sphere in spheres)
         {
             // Spheres stay kinematic, held in place, until the countdown ends.
-            sphere.Rigibody.isKinematic = false;
+            sphere.Rigidbody.isKinematic = false;
         }
 
         yield return new WaitForSeconds(1f);
@@ -456,7 +456,7 @@ public class Level1Behaviour: MonoBehaviour
             {
                 Sphere1Behaviour sphere = reservedSpheres[0];
 
-                sphere.Rigibody.isKinematic = false;
+                sphere.Rigidbody.isKinematic = false;
                 spheres.Add(sphere);
                 reservedSpheres.Remove(sphere);
             }

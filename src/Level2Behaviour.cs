@@ -75,13 +75,13 @@ public class Level2Behaviour : MonoBehaviour {
             } else {
                 // The rotation is read before each button check, so a press and release in the
                 // same frame open and close the doors.
-                Quaternion door1Roation = door1.transform.localRotation;
+                Quaternion door1Rotation = door1.transform.localRotation;
                 if (Input.GetButtonDown ("Fire1"))
                 {
                     // The doors are toggled by checking door1's z angle, rounded to whole degrees,
                     // against 0. Opening is allowed only from the closed pose, and closing only when
                     // it is not closed, so repeated presses cannot stack rotations.
-                    if (Mathf.RoundToInt(door1Roation.eulerAngles.z) % 360 == 0) {
+                    if (Mathf.RoundToInt(door1Rotation.eulerAngles.z) % 360 == 0) {
                         // The two doors turn in opposite senses around their hinge points. Every
                         // close must undo exactly these angles (-270 and -90) so door1 returns to
                         // z = 0.
@@ -91,8 +91,8 @@ public class Level2Behaviour : MonoBehaviour {
                 }
                 if (Input.GetButtonUp ("Fire1"))
                 {
-                    door1Roation = door1.transform.localRotation;
-                    if (Mathf.RoundToInt(door1Roation.eulerAngles.z) % 360 != 0) {
+                    door1Rotation = door1.transform.localRotation;
+                    if (Mathf.RoundToInt(door1Rotation.eulerAngles.z) % 360 != 0) {
                         door1.transform.RotateAround (door1RotationPoint, Vector3.forward, -270.0f);
                         door2.transform.RotateAround (door2RotationPoint, Vector3.forward,  -90.0f);
                     }
@@ -217,10 +217,10 @@ public class Level2Behaviour : MonoBehaviour {
         foreach (GameObject pool in pools)
             pool.SetActive(false);
         
-        Quaternion door1Roation = door1.transform.localRotation;
+        Quaternion door1Rotation = door1.transform.localRotation;
         // The doors are closed if open, so the final state shows them shut. The same step appears
         // in Paused.
-        if (Mathf.RoundToInt(door1Roation.eulerAngles.z) % 360 != 0) {
+        if (Mathf.RoundToInt(door1Rotation.eulerAngles.z) % 360 != 0) {
             door1.transform.RotateAround (door1RotationPoint, Vector3.forward, -270.0f);
             door2.transform.RotateAround (door2RotationPoint, Vector3.forward,  -90.0f);
         }
@@ -398,8 +398,8 @@ public class Level2Behaviour : MonoBehaviour {
 
             if ((paused) && (!isPaused)) {
                 isPaused = true;
-                Quaternion door1Roation = door1.transform.localRotation;
-                if (Mathf.RoundToInt(door1Roation.eulerAngles.z) % 360 != 0) {
+                Quaternion door1Rotation = door1.transform.localRotation;
+                if (Mathf.RoundToInt(door1Rotation.eulerAngles.z) % 360 != 0) {
                     door1.transform.RotateAround (door1RotationPoint, Vector3.forward, -270.0f);
                     door2.transform.RotateAround (door2RotationPoint, Vector3.forward,  -90.0f);
                 }

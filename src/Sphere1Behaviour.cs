@@ -6,7 +6,7 @@ using UnityEngine;
 public class Sphere1Behaviour : MonoBehaviour {
 
 	public Renderer Renderer { get; private set; }
-	public Rigidbody Rigibody { get; private set; }
+	public Rigidbody Rigidbody { get; private set; }
 
 	private int bonus = 1;
 
@@ -16,7 +16,7 @@ public class Sphere1Behaviour : MonoBehaviour {
 	}
 
 	void Awake(){
-		Rigibody = this.gameObject.GetComponent<Rigidbody> ();
+		Rigidbody = this.gameObject.GetComponent<Rigidbody> ();
 		Renderer = this.GetComponent<Renderer> ();
 	}
 
