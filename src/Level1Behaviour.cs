@@ -372,9 +372,9 @@ public class Level1Behaviour: MonoBehaviour
 
             // The game ends only when every pool is hidden; a broken pool is hidden just above so
             // it is not counted.
-            foreach (Pool1Behaviour Pool1Behaviour in pools)
+            foreach (Pool1Behaviour p in pools)
             {
-                if (Pool1Behaviour.gameObject.activeInHierarchy)
+                if (p.gameObject.activeInHierarchy)
                 {
                     activePool = true;
                     break;
@@ -503,18 +503,18 @@ public class Level1Behaviour: MonoBehaviour
 
             if (pool != null)
             {
-                List<Pool1Behaviour> pools = new List<Pool1Behaviour>();
+                List<Pool1Behaviour> lowestPools = new List<Pool1Behaviour>();
 
                 foreach (Pool1Behaviour p in this.pools)
                 {
                     if (p.gameObject.activeInHierarchy && p.Bonus == pool.Bonus)
                     {
-                        pools.Add(p);
+                        lowestPools.Add(p);
                     }
                 }
 
-                int index = UnityEngine.Random.Range(0, pools.Count);
-                pool = pools[index];
+                int index = UnityEngine.Random.Range(0, lowestPools.Count);
+                pool = lowestPools[index];
             }
             
             // Bonus is capped at 7, the highest value with its own colour.

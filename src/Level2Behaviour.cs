@@ -328,19 +328,19 @@ public class Level2Behaviour : MonoBehaviour {
             };
             
             pool2Behaviour.OnPoolCreatePoint += delegate() {
-                int scoreBonus = 100;
+                int pointsPerLevel = 100;
                 // The points needed per level grow with the current level: 100 up to level 3, 150
                 // from level 4, and 200 from level 7.
                 if (level > 3)
-                    scoreBonus = 150;
+                    pointsPerLevel = 150;
                 if (level > 6)
-                    scoreBonus = 200;
+                    pointsPerLevel = 200;
                 
-                // score / scoreBonus is integer division, so Mathf.Ceil receives a whole number
-                // and changes nothing; the level is floor(score / scoreBonus) + 1. With 230 points
+                // score / pointsPerLevel is integer division, so Mathf.Ceil receives a whole number
+                // and changes nothing; the level is floor(score / pointsPerLevel) + 1. With 230 points
                 // at level 4 the step is 150, so the level becomes 230 / 150 + 1 = 2 and is not
                 // raised.
-                int currentLevel = (int)Mathf.Ceil(score / scoreBonus) + 1;
+                int currentLevel = (int)Mathf.Ceil(score / pointsPerLevel) + 1;
 
                 // The level only ever rises; a lower computed value is ignored, so a larger step
                 // taking effect never lowers the level.

@@ -13,7 +13,7 @@ public class Pool1Behaviour : MonoBehaviour {
 	public delegate void PoolTurnCompletedHandler(GameObject pool);
 	public event PoolTurnCompletedHandler OnPoolTurnCompleted;
 
-	public delegate void PoolSphereEnterHandler(GameObject pool, Sphere1Behaviour collider);
+	public delegate void PoolSphereEnterHandler(GameObject pool, Sphere1Behaviour sphere);
 	public event PoolSphereEnterHandler OnPoolSphereEnter;
 
 	public delegate void PoolCreatePointHandler();
