@@ -32,12 +32,12 @@ public class Level1Behaviour: MonoBehaviour
     private I18NManager i18n = null;
     private SettingsManager settings = null;
 
-    private Color colorBonus2 = new Color(1.0f, (float)(71.0f / 255.0f), (float)(71.0f / 255.0f));
-    private Color colorBonus3 = new Color((float)(60.0f / 255.0f), (float)(47.0f / 255.0f), (float)(163.0f / 255.0f));
-    private Color colorBonus4 = new Color((float)(4.0f / 255.0f), (float)(139 / 255.0f), (float)(11.0f / 255.0f));
-    private Color colorBonus5 = new Color((float)(146.0f / 255.0f), (float)(73.0f / 255.0f), (float)(210.0f / 255.0f));
-    private Color colorBonus6 = new Color(1.0f, (float)(145.0f / 255.0f), (float)(45.0f / 255.0f));
-    private Color colorBonus7 = new Color((float)(67.0f / 255.0f), (float)(168.0f / 255.0f), (float)(199.0f / 255.0f));
+    private Color colorBonus2 = new Color(1.0f, 71.0f / 255.0f, 71.0f / 255.0f);
+    private Color colorBonus3 = new Color(60.0f / 255.0f, 47.0f / 255.0f, 163.0f / 255.0f);
+    private Color colorBonus4 = new Color(4.0f / 255.0f, 139 / 255.0f, 11.0f / 255.0f);
+    private Color colorBonus5 = new Color(146.0f / 255.0f, 73.0f / 255.0f, 210.0f / 255.0f);
+    private Color colorBonus6 = new Color(1.0f, 145.0f / 255.0f, 45.0f / 255.0f);
+    private Color colorBonus7 = new Color(67.0f / 255.0f, 168.0f / 255.0f, 199.0f / 255.0f);
     
 
 	void Start ()
@@ -282,7 +282,7 @@ public class Level1Behaviour: MonoBehaviour
         // in green.
         if (score >= currentRecord)
         {
-            Color greenColor = new Color((float)(4.0f / 255.0f), (float)(139 / 255.0f), (float)(11.0f / 255.0f));
+            Color greenColor = new Color(4.0f / 255.0f, 139 / 255.0f, 11.0f / 255.0f);
             // score is unsigned; the cast to int assumes it stays below int.MaxValue.
             currentRecord = (int)score;
             txtRecord.text = currentRecord.ToString();
