@@ -520,8 +520,7 @@ public class Level1Behaviour: MonoBehaviour
             // Bonus is capped at 7, the highest value with its own colour.
             if (pool != null && pool.Bonus < 7)
             {
-                int bonus = pool.Bonus;
-                int newBonus = bonus + 1;
+                int newBonus = pool.Bonus + 1;
 
                 // Higher levels set a floor on the new bonus: above level 4 at least 3, above 7 at
                 // least 4, and so on up to 7 above level 16. For example a bonus 1 pool at level
@@ -576,8 +575,7 @@ public class Level1Behaviour: MonoBehaviour
     private float GetLevelSpeed()
     {
         // Speed grows 5% per level: level 1 gives 1.05, level 10 gives 1.5, level 20 gives 2.0.
-        float speed = 1 + (level * 0.05f);
-        return speed;
+        return 1 + (level * 0.05f);
     }
 
     public void Paused(bool paused)

@@ -322,8 +322,7 @@ public class Level2Behaviour : MonoBehaviour {
                 if (settings.SoundEffectsEnabled)
 					audioSource.PlayOneShot(dropClip);
 
-                Pool2Behaviour pool2b = gameObject.GetComponentInParent<Pool2Behaviour>();
-                score += (uint)pool2b.Bonus;
+                score += (uint)gameObject.GetComponentInParent<Pool2Behaviour>().Bonus;
                 txtScore.text = score.ToString();
             };
             
@@ -380,8 +379,7 @@ public class Level2Behaviour : MonoBehaviour {
     private float GetLevelSpeed() {
         // The cup animation speed grows by 0.15 per level: level 1 runs at 1.15 and level 10 at
         // 2.5. The same value is reapplied on resume.
-        float speed = 1.0f + (level * 0.15f);
-        return speed;
+        return 1.0f + (level * 0.15f);
     }
     
     private void UpdateCupsText() {
@@ -407,8 +405,7 @@ public class Level2Behaviour : MonoBehaviour {
                 // Pausing freezes the cup animators by setting speed 0. Physics is not paused
                 // here.
                 foreach (GameObject go in pools) {
-                    Animator animator = go.GetComponent<Animator>();
-                    animator.speed = 0.0f;
+                    go.GetComponent<Animator>().speed = 0.0f;
                 }
 
                 btnPause.SetActive (false);
@@ -419,8 +416,7 @@ public class Level2Behaviour : MonoBehaviour {
                 isPaused = false;
                 float speed = GetLevelSpeed();
                 foreach (GameObject go in pools) {
-                    Animator animator = go.GetComponent<Animator>();
-                    animator.speed = speed;
+                    go.GetComponent<Animator>().speed = speed;
                 }
 
                 btnPause.SetActive (true);
