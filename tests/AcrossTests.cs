@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Jobs 11 and 12, across the game.
+/// Records, settings and ads, across the game.
 /// </summary>
 public class AcrossTests : GameTest {
 

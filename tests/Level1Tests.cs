@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Jobs 7 and 8, level 1, then the rules they rest on.
+/// Playing level 1, then the rules it rests on.
 /// </summary>
 public class Level1Tests : GameTest {
 

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Jobs 9 and 10, level 2, then the rules they rest on.
+/// Playing level 2, then the rules it rests on.
 /// </summary>
 public class Level2Tests : GameTest {
 

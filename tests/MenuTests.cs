@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Jobs 1 to 6: the main menu.
+/// The main menu.
 /// </summary>
 public class MenuTests : GameTest {
 
